@@ -352,7 +352,7 @@ namespace lorraDex
         /// </summary>
         private int getDayCount()
         {
-            if (HaspReader.getInstance().haspType != 3) // только для нового time-ключа
+            if (this.haspType != 3) // только для нового time-ключа
                 return 0;
             if (this.edFlashDate.Text == "")
                 return 0;
