@@ -64,6 +64,11 @@ namespace lorraDex.Tests
                 Assert.Equal("2.5.1.0", w.text("edMaxVers"));
                 Assert.Equal("3", w.text("edNetCount"));
                 Assert.True(w.enabled("btCreateFileInfo") && w.enabled("btLoadInfo"));
+
+                Keys.reader(vendor).writeInfo(5, "Firm", 0, 0, 0, 1, "", (byte)0, 0L);
+                w.click("btShowInfo");
+                Assert.Equal("Рабочий (старый тип)", w.text("edHaspType"));
+                Assert.Equal("Firm", w.text("edFirm"));
             }
         }
 
@@ -71,11 +76,16 @@ namespace lorraDex.Tests
         public void showDataOfBlankOrMissingKey(string vendor)
         {
             Keys.attach(vendor, "1234");
+            Keys.reader(vendor).login();
+            Keys.reader(vendor).writeInfo(5, "", 0, 77, 5, 2, "2.5.1.0", (byte)3, 0L);
             using (Window w = new Window(vendor))
             {
                 w.click("btShowInfo");
+                Keys.attach(vendor, "5678");
+                w.click("btShowInfo");
                 Assert.Equal("Неизвестный тип", w.text("edHaspType"));
                 Assert.Equal("Ключ не инициализирован", w.text("edMyHaspId"));
+                Assert.Equal(new[] { "", "", "" }, new[] { "edCounters", "edMaxVers", "edNetCount" }.Select(w.text));
 
                 Environment.SetEnvironmentVariable("HASP_KEY", null);
                 Environment.SetEnvironmentVariable("GUARDANT_KEY", null);
@@ -168,6 +178,31 @@ namespace lorraDex.Tests
                 Assert.Equal("Рабочий (новый тип)", w.text("edHaspType"));
                 Assert.Equal("77", w.text("edMyHaspId"));
                 Assert.Equal("31.12.2030", w.text("edDataTechEnd"));
+
+                w.click("btLoadInfo");
+                Assert.Single(w.messages);
+                Assert.True(w.enabled("btWrite"));
+            }
+        }
+
+        [Theory, InlineData("HASP"), InlineData("Guardant")]
+        public void writerKeyLoadsUpdateButNeverWritesIt(string vendor)
+        {
+            string key = Keys.attach(vendor, "1234");
+            byte[] memory = File.ReadAllBytes(key);
+            Buffer.BlockCopy(BitConverter.GetBytes(811956075), 0, memory, 0, 4);
+            File.WriteAllBytes(key, memory);
+            string file = Keys.update(vendor, Path.GetDirectoryName(key), "1234", "1234", "3", DateTime.Now);
+            File.SetLastWriteTime(file, DateTime.Today.AddDays(-5));
+            using (Window w = new Window(vendor))
+            {
+                ARM.Config.Instance.loadPath = Path.GetDirectoryName(key);
+                w.click("btShowInfo");
+                Assert.Equal("HASP Writer key", w.text("edHaspType"));
+                w.click("btLoadInfo");
+                Assert.Empty(w.messages);
+                Assert.Equal(DateTime.Today.AddDays(25).ToString("dd.MM.yyyy"), w.text("wrEndDate"));
+                Assert.False(w.enabled("btWrite"));
             }
         }
     }

@@ -96,13 +96,15 @@ namespace lorraDex.Tests
             Environment.SetEnvironmentVariable("GUARDANT_KEY", vendor == "HASP" ? null : path);
             HaspReader.getInstance().logout();
             ARM.GuardReader.getInstance().logout();
+            HaspReader.getInstance().haspType = -1;
+            ARM.GuardReader.getInstance().haspType = -1;
             return path;
         }
 
         /// <summary>
         /// An update file as the keys' maker sends it: the KeyInfo XML with new values, encrypted by the key.
         /// </summary>
-        public static void update(string vendor, string dir, string keyId, string haspid, string type, DateTime flash)
+        public static string update(string vendor, string dir, string keyId, string haspid, string type, DateTime flash)
         {
             string xml = "<hasp_info><haspid>" + haspid + "</haspid><param><haspType>" + type
                 + "</haspType><myhaspId>77</myhaspId><licenseCounters>5</licenseCounters><haspMask>5</haspMask><dateFlash>"
@@ -110,7 +112,9 @@ namespace lorraDex.Tests
                 + "<netCount>3</netCount><dateTechEnd>31.12.2030</dateTechEnd></param></hasp_info>";
             reader(vendor).login();
             byte[] data = reader(vendor).strEncrypt(xml);
-            File.WriteAllBytes(Path.Combine(dir, keyId + (vendor == "HASP" ? ".HaspUpdate" : ".GuardUpdate")), data);
+            string file = Path.Combine(dir, keyId + (vendor == "HASP" ? ".HaspUpdate" : ".GuardUpdate"));
+            File.WriteAllBytes(file, data);
+            return file;
         }
     }
 }

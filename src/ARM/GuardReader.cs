@@ -133,6 +133,22 @@ namespace ARM
             return retVal;
         }
 
+        public string getFirmName()
+        {
+            // Type-1 layout: [8..11] name length in bytes, [12..] name in the ANSI code page.
+            if (!login() || haspType == 2)
+                return "";
+            try
+            {
+                byte[] tmp = read(8, 4);
+                return Encoding.Default.GetString(read(12, BitConverter.ToInt32(tmp, 0)));
+            }
+            catch
+            {
+                return "";
+            }
+        }
+
         public int getLicenseCounters()
         {
             if (!login())

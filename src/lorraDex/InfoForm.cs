@@ -51,6 +51,10 @@ namespace lorraDex
                 cbMask4.Checked = false;
                 edFlashDate.Text = "";
                 edDataTechEnd.Text = "";
+                edCounters.Text = "";
+                edMaxVers.Text = "";
+                edNetCount.Text = "";
+                cbNetHasp.Checked = false;
 
                 edMyHaspId.ForeColor = edFirm.ForeColor;
                 edHaspType.ForeColor = edFirm.ForeColor;
@@ -232,9 +236,10 @@ namespace lorraDex
                         this.edFirm.Visible = true;
                         this.lblFirmName.Text = "Юридическое лицо\r\n - заказчик";
 
-                        // The firm name is read from the HASP reader even when the other vendor is
-                        // selected.
-                        this.edFirm.Text = HaspReader.getInstance().getFirmName();
+                        if (this.rbGuard.Checked)
+                            this.edFirm.Text = ARM.GuardReader.getInstance().getFirmName();
+                        else
+                            this.edFirm.Text = HaspReader.getInstance().getFirmName();
                     }
                     else
                     {
@@ -397,8 +402,8 @@ namespace lorraDex
         /// <summary>
         /// Builds the info file. It takes the XML from the key, appends one &lt;param&gt; block
         /// with the values shown on screen, encrypts it, and saves it as &lt;KeyID&gt;.GuardInfo or
-        /// &lt;KeyID&gt;.HaspInfo. It logs in again first, so the file always matches the key
-        /// attached now, even if it was swapped after the display was read.
+        /// &lt;KeyID&gt;.HaspInfo. It logs in again first, so the file is named by the key attached
+        /// now; the values are the ones shown on screen.
         /// </summary>
         private void button2_Click(object sender, EventArgs e)
         {
@@ -685,6 +690,9 @@ namespace lorraDex
 
                     byte[] dst = HaspReader.getInstance().strEncrypt(xmldoc.InnerXml);
 
+                    if (dst == null)
+                        throw (new System.Exception("Ошибка шифрования"));
+
                     string sFileName = sPath + "\\" + keyId + ".HaspInfo";
 
                     FileInfo fi = new System.IO.FileInfo(sFileName);
@@ -785,8 +793,8 @@ namespace lorraDex
                     // расшифровать
                     if (rbGuard.Checked)
                     {
-                        // Only the Guardant branch logs in again before decrypting. The HASP
-                        // branch relies on a session left open by an earlier read.
+                        // A write closes the session, so each branch logs in again before
+                        // decrypting.
                         if (!ARM.GuardReader.getInstance().login())
                             throw (new System.Exception("Guardant ключ не найден"));
                         sData = ARM.GuardReader.getInstance().strDecrypt(buf);
@@ -797,6 +805,8 @@ namespace lorraDex
                     }
                     else
                     {
+                        if (!HaspReader.getInstance().login())
+                            throw (new System.Exception("HASP ключ не найден"));
                         sData = HaspReader.getInstance().strDecrypt(buf);
                         //привязанность обновлений к ключу
                         bKeyRight = ((HaspReader.getInstance().KeyID() == readKey(sData, "haspid")) ||
@@ -860,7 +870,7 @@ namespace lorraDex
                         if (wrhaspType == 3)
                         {
                             // получить новую дату окончания
-                            if (HaspReader.getInstance().haspType == 4) // HASP Writer key
+                            if ((rbGuard.Checked ? ARM.GuardReader.getInstance().haspType : HaspReader.getInstance().haspType) == 4) // HASP Writer key
                             {
                                 FileInfo fi = new FileInfo(this.writeFile);
                                 this.wrEndDate.Text = fi.LastWriteTime.Date.AddDays(
@@ -941,7 +951,7 @@ namespace lorraDex
 
                         // A type-4 key can load and inspect files but is never allowed to write
                         // them.
-                        this.btWrite.Enabled = (HaspReader.getInstance().haspType != 4); // no write to the writer key
+                        this.btWrite.Enabled = ((rbGuard.Checked ? ARM.GuardReader.getInstance().haspType : HaspReader.getInstance().haspType) != 4); // no write to the writer key
                     }
                     else
                     {
