@@ -867,10 +867,11 @@ namespace lorraDex
                         // type-4 key counts dayCount days from the file's last write time; any
                         // other key counts them from today. Example: dayCount 30 and today 01.03
                         // give 31.03. The tech-support end date takes the same value.
+                        int keyType = rbGuard.Checked ? ARM.GuardReader.getInstance().haspType : HaspReader.getInstance().haspType;
                         if (wrhaspType == 3)
                         {
                             // получить новую дату окончания
-                            if ((rbGuard.Checked ? ARM.GuardReader.getInstance().haspType : HaspReader.getInstance().haspType) == 4) // HASP Writer key
+                            if (keyType == 4) // HASP Writer key
                             {
                                 FileInfo fi = new FileInfo(this.writeFile);
                                 this.wrEndDate.Text = fi.LastWriteTime.Date.AddDays(
@@ -951,7 +952,7 @@ namespace lorraDex
 
                         // A type-4 key can load and inspect files but is never allowed to write
                         // them.
-                        this.btWrite.Enabled = ((rbGuard.Checked ? ARM.GuardReader.getInstance().haspType : HaspReader.getInstance().haspType) != 4); // no write to the writer key
+                        this.btWrite.Enabled = (keyType != 4); // no write to the writer key
                     }
                     else
                     {
