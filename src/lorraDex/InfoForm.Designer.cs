@@ -109,7 +109,7 @@ namespace lorraDex
             this.btShowInfo.TabIndex = 0;
             this.btShowInfo.Text = "Показать данные с ключа";
             this.btShowInfo.UseVisualStyleBackColor = true;
-            this.btShowInfo.Click += new System.EventHandler(this.button1_Click);
+            this.btShowInfo.Click += new System.EventHandler(this.btShowInfo_Click);
             // 
             // cbMask4
             // 
@@ -266,7 +266,7 @@ namespace lorraDex
             this.btCreateFileInfo.TabIndex = 36;
             this.btCreateFileInfo.Text = "Создать файл KeyInfo";
             this.btCreateFileInfo.UseVisualStyleBackColor = true;
-            this.btCreateFileInfo.Click += new System.EventHandler(this.button2_Click);
+            this.btCreateFileInfo.Click += new System.EventHandler(this.btCreateFileInfo_Click);
             // 
             // btLoadInfo
             // 

@@ -22,7 +22,7 @@ namespace lorraDex
         private int wrhaspType = -1;
         private string keyName = "";
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btShowInfo_Click(object sender, EventArgs e)
         {
             try
             {
@@ -113,7 +113,7 @@ namespace lorraDex
                         edHaspType.Text = "Неизвестный тип";
                         edMyHaspId.ForeColor = System.Drawing.Color.Red;
                         edMyHaspId.Text = "Ключ не инициализирован";
-                        // An unknown type marks the key as uninitialised. button2_Click looks for
+                        // An unknown type marks the key as uninitialised. btCreateFileInfo_Click looks for
                         // this exact text to write empty haspType and myhaspId, so change both
                         // places together.
                         return;
@@ -257,7 +257,7 @@ namespace lorraDex
 
         /// <summary>
         /// Packs the four read-only checkboxes back into bits 0 to 3 of the current key's mask.
-        /// This is the reverse of the unpacking in button1_Click.
+        /// This is the reverse of the unpacking in btShowInfo_Click.
         /// </summary>
         private int getHaspMask()
         {
@@ -340,7 +340,7 @@ namespace lorraDex
 
         /// <summary>
         /// Dates are passed to the writer in DateTime.ToBinary form. An empty field becomes
-        /// MinValue, which button1_Click later shows as flash date plus three years.
+        /// MinValue, which btShowInfo_Click later shows as flash date plus three years.
         /// </summary>
         private long getwrDateTechEnd()
         {
@@ -405,7 +405,7 @@ namespace lorraDex
         /// &lt;KeyID&gt;.HaspInfo. It logs in again first, so the file is named by the key attached
         /// now; the values are the ones shown on screen.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void btCreateFileInfo_Click(object sender, EventArgs e)
         {
             if (this.rbGuard.Checked)
             {
@@ -1023,7 +1023,7 @@ namespace lorraDex
                         // Re-reading the key refreshes the left panel with what was actually
                         // written. The logout before and after it leaves the reader with no open
                         // session for the next read or write.
-                        button1_Click(null, null); // вывести новые данные на экран
+                        btShowInfo_Click(null, null); // вывести новые данные на экран
                         ARM.GuardReader.getInstance().logout();
 
                     }
@@ -1037,7 +1037,7 @@ namespace lorraDex
 
                         HaspReader.getInstance().logout();
                         MessageBox.Show(keyName + " ключ успешно обновлен!", "Успешно", MessageBoxButtons.OK);
-                        button1_Click(null, null); // вывести новые данные на экран
+                        btShowInfo_Click(null, null); // вывести новые данные на экран
                         HaspReader.getInstance().logout(); // Это необходимо для следующей команды Read/Write на ключ!
                     }
                 }
