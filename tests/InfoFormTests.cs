@@ -58,7 +58,7 @@ namespace lorraDex.Tests
                 Assert.Equal("Рабочий (новый тип)", w.text("edHaspType"));
                 Assert.Equal("5", w.text("edCounters"));
                 Assert.StartsWith(DateTime.Today.ToString("dd.MM.yyyy"), w.text("edFlashDate"));
-                Assert.Equal("31.12.2030", w.text("edDataTechEnd"));
+                Assert.Equal("31.12.2030", w.text("edDateTechEnd"));
                 Assert.Equal(new[] { true, false, true, false },
                     new[] { "cbMask1", "cbMask2", "cbMask3", "cbMask4" }.Select(name => w.get<CheckBox>(name).Checked));
                 Assert.Equal("2.5.1.0", w.text("edMaxVers"));
@@ -177,7 +177,7 @@ namespace lorraDex.Tests
                 Assert.Equal(867328122, BitConverter.ToInt32(File.ReadAllBytes(key), 0));
                 Assert.Equal("Рабочий (новый тип)", w.text("edHaspType"));
                 Assert.Equal("77", w.text("edMyHaspId"));
-                Assert.Equal("31.12.2030", w.text("edDataTechEnd"));
+                Assert.Equal("31.12.2030", w.text("edDateTechEnd"));
 
                 w.click("btLoadInfo");
                 Assert.Single(w.messages);

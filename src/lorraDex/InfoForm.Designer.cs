@@ -85,11 +85,11 @@ namespace lorraDex
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
             this.rbHasp = new System.Windows.Forms.RadioButton();
             this.gbCurData = new System.Windows.Forms.GroupBox();
-            this.edDataTechEnd = new System.Windows.Forms.TextBox();
+            this.edDateTechEnd = new System.Windows.Forms.TextBox();
             this.label11 = new System.Windows.Forms.Label();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.gbNewData = new System.Windows.Forms.GroupBox();
-            this.wrDataTechEnd = new System.Windows.Forms.TextBox();
+            this.wrDateTechEnd = new System.Windows.Forms.TextBox();
             this.label16 = new System.Windows.Forms.Label();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.gbVendor.SuspendLayout();
@@ -646,7 +646,7 @@ namespace lorraDex
             // 
             // gbCurData
             // 
-            this.gbCurData.Controls.Add(this.edDataTechEnd);
+            this.gbCurData.Controls.Add(this.edDateTechEnd);
             this.gbCurData.Controls.Add(this.label11);
             this.gbCurData.Controls.Add(this.groupBox1);
             this.gbCurData.Controls.Add(this.label4);
@@ -671,15 +671,15 @@ namespace lorraDex
             this.gbCurData.TabStop = false;
             this.gbCurData.Text = "Данные, находящиеся на ключе";
             // 
-            // edDataTechEnd
+            // edDateTechEnd
             // 
-            this.edDataTechEnd.BackColor = System.Drawing.SystemColors.Window;
-            this.edDataTechEnd.Location = new System.Drawing.Point(161, 198);
-            this.edDataTechEnd.MaxLength = 255;
-            this.edDataTechEnd.Name = "edDataTechEnd";
-            this.edDataTechEnd.ReadOnly = true;
-            this.edDataTechEnd.Size = new System.Drawing.Size(149, 20);
-            this.edDataTechEnd.TabIndex = 85;
+            this.edDateTechEnd.BackColor = System.Drawing.SystemColors.Window;
+            this.edDateTechEnd.Location = new System.Drawing.Point(161, 198);
+            this.edDateTechEnd.MaxLength = 255;
+            this.edDateTechEnd.Name = "edDateTechEnd";
+            this.edDateTechEnd.ReadOnly = true;
+            this.edDateTechEnd.Size = new System.Drawing.Size(149, 20);
+            this.edDateTechEnd.TabIndex = 85;
             // 
             // label11
             // 
@@ -710,7 +710,7 @@ namespace lorraDex
             // 
             // gbNewData
             // 
-            this.gbNewData.Controls.Add(this.wrDataTechEnd);
+            this.gbNewData.Controls.Add(this.wrDateTechEnd);
             this.gbNewData.Controls.Add(this.label16);
             this.gbNewData.Controls.Add(this.groupBox2);
             this.gbNewData.Controls.Add(this.wrKeyId);
@@ -735,15 +735,15 @@ namespace lorraDex
             this.gbNewData.TabStop = false;
             this.gbNewData.Text = "Данные для записи на ключ";
             // 
-            // wrDataTechEnd
+            // wrDateTechEnd
             // 
-            this.wrDataTechEnd.BackColor = System.Drawing.SystemColors.Window;
-            this.wrDataTechEnd.Location = new System.Drawing.Point(159, 198);
-            this.wrDataTechEnd.MaxLength = 255;
-            this.wrDataTechEnd.Name = "wrDataTechEnd";
-            this.wrDataTechEnd.ReadOnly = true;
-            this.wrDataTechEnd.Size = new System.Drawing.Size(150, 20);
-            this.wrDataTechEnd.TabIndex = 88;
+            this.wrDateTechEnd.BackColor = System.Drawing.SystemColors.Window;
+            this.wrDateTechEnd.Location = new System.Drawing.Point(159, 198);
+            this.wrDateTechEnd.MaxLength = 255;
+            this.wrDateTechEnd.Name = "wrDateTechEnd";
+            this.wrDateTechEnd.ReadOnly = true;
+            this.wrDateTechEnd.Size = new System.Drawing.Size(150, 20);
+            this.wrDateTechEnd.TabIndex = 88;
             // 
             // label16
             // 
@@ -861,9 +861,9 @@ namespace lorraDex
         private PictureBox pictureBox1;
         private GroupBox groupBox1;
         private GroupBox groupBox2;
-        private TextBox edDataTechEnd;
+        private TextBox edDateTechEnd;
         private Label label11;
-        private TextBox wrDataTechEnd;
+        private TextBox wrDateTechEnd;
         private Label label16;
     }
 }

@@ -50,7 +50,7 @@ namespace lorraDex
                 cbMask3.Checked = false;
                 cbMask4.Checked = false;
                 edFlashDate.Text = "";
-                edDataTechEnd.Text = "";
+                edDateTechEnd.Text = "";
                 edCounters.Text = "";
                 edMaxVers.Text = "";
                 edNetCount.Text = "";
@@ -138,7 +138,7 @@ namespace lorraDex
                     // 10.06.2018.
                     if(dateTechEnd.Year < 2000)
                         dateTechEnd = flDate.Date.AddYears(3);
-                    edDataTechEnd.Text = dateTechEnd.ToString("dd.MM.yyyy");
+                    edDateTechEnd.Text = dateTechEnd.ToString("dd.MM.yyyy");
                 }
                 else
                 {
@@ -152,7 +152,7 @@ namespace lorraDex
                     DateTime dateTechEnd = HaspReader.getInstance().getDateTechEnd();
                     if (dateTechEnd.Year < 2000)
                         dateTechEnd = flDate.Date.AddYears(3);
-                    edDataTechEnd.Text = dateTechEnd.ToString("dd.MM.yyyy");
+                    edDateTechEnd.Text = dateTechEnd.ToString("dd.MM.yyyy");
                 }
                 
                 this.edMyHaspId.Text = haspId.ToString();
@@ -344,10 +344,10 @@ namespace lorraDex
         /// </summary>
         private long getwrDateTechEnd()
         {
-            if (this.wrDataTechEnd.Text == "")
+            if (this.wrDateTechEnd.Text == "")
                 return DateTime.MinValue.ToBinary();
 
-            return DateTime.Parse(wrDataTechEnd.Text).ToBinary();
+            return DateTime.Parse(wrDateTechEnd.Text).ToBinary();
         }
 
         /// <summary>
@@ -539,7 +539,7 @@ namespace lorraDex
                     node.AppendChild(param);
                     xmlText = xmldoc.CreateTextNode("txt");
                     param.AppendChild(xmlText);
-                    xmlText.Value = edDataTechEnd.Text;
+                    xmlText.Value = edDateTechEnd.Text;
 
 
                     byte[] dst = ARM.GuardReader.getInstance().strEncrypt(xmldoc.InnerXml);
@@ -685,7 +685,7 @@ namespace lorraDex
                     node.AppendChild(param);
                     xmlText = xmldoc.CreateTextNode("txt");
                     param.AppendChild(xmlText);
-                    xmlText.Value = edDataTechEnd.Text;
+                    xmlText.Value = edDateTechEnd.Text;
 
 
                     byte[] dst = HaspReader.getInstance().strEncrypt(xmldoc.InnerXml);
@@ -883,10 +883,10 @@ namespace lorraDex
                                         Int32.Parse(this.wrDayCount.Text)).ToString("dd.MM.yyyy");
                             }
 
-                            wrDataTechEnd.Text = this.wrEndDate.Text;
+                            wrDateTechEnd.Text = this.wrEndDate.Text;
                         }
                         else
-                            wrDataTechEnd.Text = readKey(sData, "dateTechEnd");
+                            wrDateTechEnd.Text = readKey(sData, "dateTechEnd");
 
                         
                         this.wrMaxVers.Text = readKey(sData, "maxvers");
