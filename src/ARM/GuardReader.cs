@@ -232,7 +232,7 @@ namespace ARM
         /// <summary>
         /// Записать данные о ключе в тех же раскладках, что и HaspReader.writeInfo
         /// </summary>
-        public bool writeInfo(int _licenseCounters, string _firmName, int _dayCount, int _haspId, int _haspMask, int _hasptype, string _maxvers, byte _netCount, long _dateTechEnd)
+        public bool writeInfo(int licenseCounters, string firmName, int dayCount, int haspId, int haspMask, int hasptype, string _maxvers, byte netCount, long dateTechEnd)
         {
             byte[] maxvers = new byte[4];
             // разбиваем версию по '.' и заносим в буфер
@@ -249,41 +249,41 @@ namespace ARM
             if (!login())
                 return false;
             byte[] buf;
-            if (_hasptype == 2 || _hasptype == 3)
+            if (hasptype == 2 || hasptype == 3)
             {
                 buf = new byte[37];
-                Buffer.BlockCopy(BitConverter.GetBytes(_hasptype == 2 ? secureCod2 : secureCod3), 0, buf, 0, 4);
-                Buffer.BlockCopy(BitConverter.GetBytes(_licenseCounters), 0, buf, 4, 4);
-                Buffer.BlockCopy(BitConverter.GetBytes(_haspId), 0, buf, 8, 4);
-                Buffer.BlockCopy(BitConverter.GetBytes(_haspMask), 0, buf, 12, 4);
+                Buffer.BlockCopy(BitConverter.GetBytes(hasptype == 2 ? secureCod2 : secureCod3), 0, buf, 0, 4);
+                Buffer.BlockCopy(BitConverter.GetBytes(licenseCounters), 0, buf, 4, 4);
+                Buffer.BlockCopy(BitConverter.GetBytes(haspId), 0, buf, 8, 4);
+                Buffer.BlockCopy(BitConverter.GetBytes(haspMask), 0, buf, 12, 4);
                 Buffer.BlockCopy(BitConverter.GetBytes(DateTime.Now.ToBinary()), 0, buf, 16, 8);
-                if (_hasptype == 3)
+                if (hasptype == 3)
                 {
-                    Buffer.BlockCopy(BitConverter.GetBytes(DateTime.Today.AddDays(_dayCount).ToBinary()), 0, buf, 24, 8);
+                    Buffer.BlockCopy(BitConverter.GetBytes(DateTime.Today.AddDays(dayCount).ToBinary()), 0, buf, 24, 8);
                     Buffer.BlockCopy(maxvers, 0, buf, 32, 4);
-                    buf[36] = _netCount;
+                    buf[36] = netCount;
                 }
                 else
                 {
                     Buffer.BlockCopy(maxvers, 0, buf, 24, 4);
-                    buf[28] = _netCount;
-                    Buffer.BlockCopy(BitConverter.GetBytes(_dateTechEnd), 0, buf, 29, 8);
+                    buf[28] = netCount;
+                    Buffer.BlockCopy(BitConverter.GetBytes(dateTechEnd), 0, buf, 29, 8);
                 }
             }
-            else if (_hasptype == 1)
+            else if (hasptype == 1)
             {
-                byte[] name = Encoding.Default.GetBytes(_firmName);
+                byte[] name = Encoding.Default.GetBytes(firmName);
                 buf = new byte[name.Length + 12];
                 Buffer.BlockCopy(BitConverter.GetBytes(secureCod), 0, buf, 0, 4);
-                Buffer.BlockCopy(BitConverter.GetBytes(_licenseCounters), 0, buf, 4, 4);
+                Buffer.BlockCopy(BitConverter.GetBytes(licenseCounters), 0, buf, 4, 4);
                 Buffer.BlockCopy(BitConverter.GetBytes(name.Length), 0, buf, 8, 4);
                 Buffer.BlockCopy(name, 0, buf, 12, name.Length);
             }
-            else if (_hasptype == 0)
+            else if (hasptype == 0)
             {
                 buf = new byte[16];
                 Buffer.BlockCopy(BitConverter.GetBytes(secureCod), 0, buf, 0, 4);
-                Buffer.BlockCopy(BitConverter.GetBytes(_dayCount), 0, buf, 4, 4);
+                Buffer.BlockCopy(BitConverter.GetBytes(dayCount), 0, buf, 4, 4);
                 Buffer.BlockCopy(BitConverter.GetBytes(new DateTime(0).ToBinary()), 0, buf, 8, 4);
             }
             else

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using lorraDex;
 
 namespace lorraDex
 {
@@ -244,20 +243,17 @@ namespace lorraDex
                     hf.FilePos = 0;
                     byte[] tmp = new byte[12];
                     hf.Read(tmp, 0, tmp.Length);
-                    int count = 0;
-                    String retVal = "";
                     // Type-1 layout: [0..3] code, [4..7] licence count, [8..11] name length in
                     // bytes, [12..] name in the ANSI code page. A name of 5 bytes gives a 17-byte
                     // record.
-                    count = BitConverter.ToInt32(tmp, 8);
+                    int count = BitConverter.ToInt32(tmp, 8);
                     // The buffer covers the 12-byte header plus the name, and the name is copied
                     // from offset 12.
                     tmp = new byte[count + 12];
                     byte[] a = new byte[count];
                     hf.Read(tmp, 0, tmp.Length);
                     Buffer.BlockCopy(tmp, 12, a, 0, a.Length);
-                    retVal = Encoding.Default.GetString(a);
-                    return retVal;
+                    return Encoding.Default.GetString(a);
                 }
                 catch
                 {
@@ -276,11 +272,9 @@ namespace lorraDex
                 {
                     Aladdin.HASP.HaspFile hf = hasp.GetFile();
                     hf.FilePos = 0;
-                    int count = 0;
                     byte[] tmp = new byte[8];
                     hf.Read(tmp, 0, tmp.Length);
-                    count = BitConverter.ToInt32(tmp, 4);
-                    return count;
+                    return BitConverter.ToInt32(tmp, 4);
                 }
                 catch
                 {
@@ -303,11 +297,9 @@ namespace lorraDex
                 {
                     Aladdin.HASP.HaspFile hf = hasp.GetFile();
                     hf.FilePos = 8;
-                    int id = 0;
                     byte[] tmp = new byte[4];
                     hf.Read(tmp, 0, tmp.Length);
-                    id = BitConverter.ToInt32(tmp, 0);
-                    return id;
+                    return BitConverter.ToInt32(tmp, 0);
                 }
                 catch
                 {
@@ -326,7 +318,6 @@ namespace lorraDex
                     return "";
                 try
                 {
-                    string retVal = "";
                     Aladdin.HASP.HaspFile hf = hasp.GetFile();
                     // Version bytes sit at 24 for type 2 and at 32 for type 3, matching the
                     // layouts written by writeInfo.
@@ -339,12 +330,11 @@ namespace lorraDex
                     hf.Read(tmp, 0, tmp.Length);
                     // All 0xFF (never written) and all 0x00 (written empty) both mean no version
                     // limit is set.
-                    if ((byte)tmp[0] == (byte)0xFF && (byte)tmp[1] == (byte)0xFF && (byte)tmp[2] == (byte)0xFF && (byte)tmp[3] == (byte)0xFF)
+                    if (tmp[0] == 0xFF && tmp[1] == 0xFF && tmp[2] == 0xFF && tmp[3] == 0xFF)
                         return "";
-                    if ((byte)tmp[0] == (byte)0x00 && (byte)tmp[1] == (byte)0x00 && (byte)tmp[2] == (byte)0x00 && (byte)tmp[3] == (byte)0x00)
+                    if (tmp[0] == 0x00 && tmp[1] == 0x00 && tmp[2] == 0x00 && tmp[3] == 0x00)
                         return "";
-                    retVal = String.Format("{0}.{1}.{2}.{3}", tmp[0], tmp[1], tmp[2], tmp[3]);
-                    return retVal;
+                    return String.Format("{0}.{1}.{2}.{3}", tmp[0], tmp[1], tmp[2], tmp[3]);
                 }
                 catch
                 {
@@ -375,9 +365,9 @@ namespace lorraDex
                     hf.Read(tmp, 0, tmp.Length);
                     // A seat count of 0 or 0xFF is reported as -1, so callers see only 1..254 as
                     // real counts.
-                    if ((byte)tmp[0] == (byte)0xFF || (byte)tmp[0] == (byte)0x00)
+                    if (tmp[0] == 0xFF || tmp[0] == 0x00)
                             return -1; 
-                    return (int)tmp[0];
+                    return tmp[0];
                 }
                 catch
                 {
@@ -398,11 +388,9 @@ namespace lorraDex
                 {
                     Aladdin.HASP.HaspFile hf = hasp.GetFile();
                     hf.FilePos = 12;
-                    int mask = 0;
                     byte[] tmp = new byte[4];
                     hf.Read(tmp, 0, tmp.Length);
-                    mask = BitConverter.ToInt32(tmp, 0);
-                    return mask;
+                    return BitConverter.ToInt32(tmp, 0);
                 }
                 catch
                 {
@@ -427,13 +415,11 @@ namespace lorraDex
                 {
                     Aladdin.HASP.HaspFile hf = hasp.GetFile();
                     hf.FilePos = 16;
-                    DateTime flash;
                     byte[] tmp = new byte[8];
                     hf.Read(tmp, 0, tmp.Length);
                     // Bytes 16..23 hold DateTime.ToBinary of the moment the key was written.
                     // DateTime(0) is returned when the date is absent or unreadable.
-                    flash = DateTime.FromBinary(BitConverter.ToInt64(tmp, 0));
-                    return flash;
+                    return DateTime.FromBinary(BitConverter.ToInt64(tmp, 0));
                 }
                 catch
                 {
@@ -461,12 +447,10 @@ namespace lorraDex
                     // получим первую запись
                     Aladdin.HASP.HaspFile hf = hasp.GetFile();
                     hf.FilePos = 0;
-                    int count = 0;
                     // занесем кол-во байт, считанных в массив tmp
                     byte[] tmp = new byte[16];
                     hf.Read(tmp, 0, tmp.Length);
-                    count = BitConverter.ToInt32(tmp, 4);
-                    return count;
+                    return BitConverter.ToInt32(tmp, 4);
                 }
                 catch
                 {
@@ -499,8 +483,7 @@ namespace lorraDex
                     
                     byte[] tmp = new byte[8];
                     hf.Read(tmp, 0, tmp.Length);
-                    dateEnd = DateTime.FromBinary(BitConverter.ToInt64(tmp, 0));
-                    return dateEnd;
+                    return DateTime.FromBinary(BitConverter.ToInt64(tmp, 0));
                 }
                 catch
                 {
@@ -576,26 +559,18 @@ namespace lorraDex
         /// <summary>
         /// Записать данные о ключе
         /// </summary>
-        /// <param name="_licenseCounters">кол-во лицензий</param>
-        /// <param name="_firmName">название фирмы</param>
-        /// <param name="_dayCount">длительность действия в днях</param>
-        /// <param name="_haspId">id ключа</param>
-        /// <param name="_haspMask">маска ключа</param>
-        /// <param name="_hasptype">тип ключа: 0 - временной, 1 - постоянный, 2 - постоянный v3, 3 - временной v3</param>
+        /// <param name="licenseCounters">кол-во лицензий</param>
+        /// <param name="firmName">название фирмы</param>
+        /// <param name="dayCount">длительность действия в днях</param>
+        /// <param name="haspId">id ключа</param>
+        /// <param name="haspMask">маска ключа</param>
+        /// <param name="hasptype">тип ключа: 0 - временной, 1 - постоянный, 2 - постоянный v3, 3 - временной v3</param>
         /// <param name="_maxvers">макс. версия программы</param>
-        /// <param name="_netCount">кол-во лицензий (сетевой ключ)</param>
-        /// <param name="_dateTechEnd">время окончания новой прошивки в ключе</param>
-        public bool writeInfo(int _licenseCounters, string _firmName, int _dayCount, int _haspId, int _haspMask, int _hasptype, string _maxvers, byte _netCount, long _dateTechEnd)
+        /// <param name="netCount">кол-во лицензий (сетевой ключ)</param>
+        /// <param name="dateTechEnd">время окончания новой прошивки в ключе</param>
+        public bool writeInfo(int licenseCounters, string firmName, int dayCount, int haspId, int haspMask, int hasptype, string _maxvers, byte netCount, long dateTechEnd)
         {
-            int licenseCounters = _licenseCounters;
-            string firmName     = _firmName;
-            int dayCount        = _dayCount;
-            int haspId          = _haspId;
-            int haspMask        = _haspMask;
-            int hasptype        = _hasptype;
             byte[] maxvers = new byte[4];
-            byte netCount       = _netCount;
-            long dateTechEnd    = _dateTechEnd;
             // разбиваем версию по '.' и заносим в буфер
             try
             {
