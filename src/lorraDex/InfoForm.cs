@@ -201,19 +201,19 @@ namespace lorraDex
 
                     this.lblFirmName.Text = "Дата окончания";
 
-                    DateTime priDate = DateTime.MinValue;
+                    DateTime dateEnd = DateTime.MinValue;
                     if (this.rbGuard.Checked)
-                        priDate = ARM.GuardReader.getInstance().getDateEnd();
+                        dateEnd = ARM.GuardReader.getInstance().getDateEnd();
                     else
-                        priDate = HaspReader.getInstance().getDateEnd();
+                        dateEnd = HaspReader.getInstance().getDateEnd();
 
                     // MinValue from the reader means the end date was never set. The field then
                     // gets a two-line notice instead of a date, and getDayCount cannot parse that
                     // notice, so it returns 0.
-                    if (priDate == DateTime.MinValue)
+                    if (dateEnd == DateTime.MinValue)
                         this.edFirm.Text = "Дата окончания \r\nеще не определена";
                     else
-                        this.edFirm.Text = priDate.ToString("dd.MM.yyyy");
+                        this.edFirm.Text = dateEnd.ToString("dd.MM.yyyy");
 
                 }
                 else
